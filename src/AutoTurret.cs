@@ -34,8 +34,8 @@ public class AutoTurret : MonoBehaviour {
 	}
 	
 	void OnTriggerExit(Collider coll){
-		if (coll.transform.parent && coll.transform.parent.tag == targetTagNane&&targets.Contains(coll.transform.gameObject)) {
-			targets.Remove(coll.transform.gameObject);
+		if (coll.transform.root && coll.transform.root.tag == targetTagNane&&targets.Contains(coll.transform.root.gameObject)) {
+			targets.Remove(coll.transform.root.gameObject);
 		}
 
 	}

@@ -227,6 +227,8 @@ public 	GameObject[] limbs;
 			agent.SetDestination(tmpHit.point);
 		}
 
+		UpdateFootsSteps ();
+
 
 	}
 
