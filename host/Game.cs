@@ -181,7 +181,7 @@ public static class Game {
 				Engine.Frame(1 / 60f);
 				break;
 			case "axis":
-				CrossPlatformInputManager.SetAxis(words[1], Number(words[2]));
+				CrossPlatformInputManager.SetAxis(string.Join(" ", words[1..^1]), Number(words[^1]));
 				break;
 			case "spawn":
 				Object.Instantiate(prefabs[words[1]], new Vector3(Number(words[2]), 0, Number(words[3])), Quaternion.identity);
