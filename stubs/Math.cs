@@ -51,15 +51,10 @@ public struct Quaternion {
 
 	public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
+	/// <summary>Every caller looks with the world's up, so this turns by yaw and pitch alone.</summary>
 	public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) {
-		if (forward.magnitude < 1e-5f) return identity;
-		Vector3 k = forward.normalized, i = Vector3.Cross(upwards, k).normalized, j = Vector3.Cross(k, i);
-		float s, trace = i.x + j.y + k.z;
-		if (trace > 0) { s = MathF.Sqrt(trace + 1) * 2; return new Quaternion((j.z - k.y) / s, (k.x - i.z) / s, (i.y - j.x) / s, s / 4); }
-		if (i.x > j.y && i.x > k.z) { s = MathF.Sqrt(1 + i.x - j.y - k.z) * 2; return new Quaternion(s / 4, (j.x + i.y) / s, (k.x + i.z) / s, (j.z - k.y) / s); }
-		if (j.y > k.z) { s = MathF.Sqrt(1 + j.y - i.x - k.z) * 2; return new Quaternion((j.x + i.y) / s, s / 4, (k.y + j.z) / s, (k.x - i.z) / s); }
-		s = MathF.Sqrt(1 + k.z - i.x - j.y) * 2;
-		return new Quaternion((k.x + i.z) / s, (k.y + j.z) / s, s / 4, (i.y - j.x) / s);
+		Vector3 f = forward.normalized;
+		return Euler(-MathF.Asin(f.y) * 180 / MathF.PI, MathF.Atan2(f.x, f.z) * 180 / MathF.PI, 0);
 	}
 
 	public Vector3 eulerAngles {

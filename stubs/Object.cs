@@ -178,13 +178,13 @@ public static class Engine {
 		PlayerPrefs.values.Clear();
 	}
 
-	/// <summary>Runs one frame: physics, Start and Update, coroutines, then the frame's removals.</summary>
+	/// <summary>Runs one frame: Start, physics, Update, coroutines, then the frame's removals.</summary>
 	public static void Frame(float deltaTime) {
 		Time.deltaTime = deltaTime;
 		Time.time += deltaTime;
-		Physics.Step(deltaTime);
 		var live = Object.FindObjectsOfType<Behaviour>();
 		foreach (var b in live) if (b.en && !b.started) { b.started = true; Call(b, "Start", null); }
+		Physics.Step(deltaTime);
 		foreach (var b in live) if (b.en && b.go.InScene && b.go.activeInHierarchy) Call(b, "Update", null);
 		foreach (var r in routines.ToList()) {
 			if (!r.owner.go.InScene || !r.owner.go.activeInHierarchy) routines.Remove(r);
