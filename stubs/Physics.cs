@@ -86,8 +86,9 @@ public static class Physics {
 			float step = agent.speed * deltaTime;
 			agent.transform.position = way.magnitude <= step ? new Vector3(d.x, p.y, d.z) : p + way.normalized * step;
 		}
-		foreach (var c in Object.FindObjectsOfType<Collider>().Where(c => !c.enabled)) c.touching.Clear();
-		var live = Live.ToList();
+		var colliders = Object.FindObjectsOfType<Collider>();
+		foreach (var c in colliders.Where(c => !c.enabled)) c.touching.Clear();
+		var live = colliders.Where(c => c.enabled).ToList();
 		foreach (var trigger in live.Where(c => c.isTrigger)) {
 			var now = live.Where(c => c.gameObject != trigger.gameObject && Overlap(trigger.bounds, c.bounds)).ToList();
 			foreach (var c in now.Except(trigger.touching).ToList()) trigger.gameObject.SendMessage("OnTriggerEnter", c, SendMessageOptions.DontRequireReceiver);
