@@ -145,6 +145,7 @@ RaycastHit tmpHit;
 	
 		if(tempBoughtObj){
 			(tempBoughtObj.GetComponent ("Halo")as Behaviour).enabled = false;
+			if(tempBoughtObj.GetComponent<NavMeshObstacle>())(tempBoughtObj.GetComponent<NavMeshObstacle> () as Behaviour).enabled=true;
 		}
 	}
 
@@ -219,6 +220,7 @@ RaycastHit tmpHit;
 
 					if(tempBoughtObj){
 							(tempBoughtObj.GetComponent ("Halo")as Behaviour).enabled = false;
+							if(tempBoughtObj.GetComponent<NavMeshObstacle>())(tempBoughtObj.GetComponent<NavMeshObstacle> () as Behaviour).enabled=true;
 					}
 
 					if(tempBoughtObj!=tempHit.transform.root.gameObject){

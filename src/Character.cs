@@ -293,7 +293,7 @@ public 	GameObject[] limbs;
 	
 			if(Application.isMobilePlatform){
 			
-			tempRay= Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+			tempRay= Camera.main.ScreenPointToRay(Input.GetTouch(Input.touchCount-1).position);
 			
 			}else{
 			

@@ -42,7 +42,7 @@ public class Camera : Behaviour {
 }
 
 public static class Application {
-	public static bool isMobilePlatform => false;
+	public static bool isMobilePlatform;
 
 	/// <summary>Unloads every object of the scene; this stand-in has no levels to load in their place.</summary>
 	public static void LoadLevel(int index) {

@@ -174,6 +174,7 @@ public static class Engine {
 		all.Clear(); doomed.Clear(); routines.Clear();
 		Time.time = 0;
 		Input.Clear();
+		Application.isMobilePlatform = false;
 		UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.axes.Clear();
 		PlayerPrefs.values.Clear();
 	}

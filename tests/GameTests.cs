@@ -82,10 +82,12 @@ public class GameTests {
 		Assert.True(Halo(placed));
 		Run("click 400 373");
 		Assert.False(Halo(placed));
+		Assert.True(placed.GetComponent<NavMeshObstacle>().enabled);
 		Run("click 400 373", "call BuildMenuManager.RotateObj 90");
 		Assert.Equal(90, placed.transform.eulerAngles.y, 1);
 		Run("call MenuManager.SwitchMenu 0");
 		Assert.False(Halo(placed));
+		Assert.True(placed.GetComponent<NavMeshObstacle>().enabled);
 		Run("call BuildMenuManager.MoveObject");
 		Assert.True(Build.placingObject && !placed.GetComponent<Collider>().enabled);
 		Run("call BuildMenuManager.DeleteSelectedObject", "frames 1");
@@ -206,6 +208,11 @@ public class GameTests {
 		Run("click 507 300");
 		Assert.Equal((1, 0), (weapons.weaponData[1], Build.gameCache));
 		Assert.Contains("Sound: ammo", log.ToString());
+		Application.isMobilePlatform = true;
+		Build.gameCache = 300;
+		Input.touches.AddRange(new[] { new Touch { phase = TouchPhase.Stationary }, new Touch { phase = TouchPhase.Began, position = new Vector3(507, 300, 0) } });
+		Run("frames 1");
+		Assert.Equal(0, Build.gameCache);
 	}
 
 	[Fact]
