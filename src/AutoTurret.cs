@@ -36,6 +36,7 @@ public class AutoTurret : MonoBehaviour {
 	void OnTriggerExit(Collider coll){
 		if (coll.transform.root && coll.transform.root.tag == targetTagNane&&targets.Contains(coll.transform.root.gameObject)) {
 			targets.Remove(coll.transform.root.gameObject);
+			if (immediateTarget == coll.transform.root.gameObject) immediateTarget = null;
 		}
 
 	}
@@ -71,6 +72,7 @@ public class AutoTurret : MonoBehaviour {
                     {
                         if (!targets[i].GetComponent<ZombieAI>().alive)
                         {
+                            if (targets[i] == immediateTarget) immediateTarget = null;
                             targets.Remove(targets[i]);
                         }
                         else

@@ -150,9 +150,9 @@ public 	GameObject[] limbs;
 									if (Physics.Raycast (temRay, out tmpHit, 100)) {
 		if (tmpHit.transform.root && tmpHit.transform.root.tag == "Zombie") {
 
-											currentDot = dotIndex;
-										
 			if (Mathf.Abs(Vector3.Distance (transform.position, targets [i].transform.position)) <= autoAimRadius) {
+
+												currentDot = dotIndex;
 
 												target = targets [i].gameObject;
 											}

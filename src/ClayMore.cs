@@ -10,6 +10,7 @@ public class ClayMore : MonoBehaviour {
 	public Transform explosionCenter;
 	
 	public AudioSource audio;
+	bool exploded;
 
 	// Use this for initialization
 	void Start () {
@@ -17,7 +18,10 @@ public class ClayMore : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter (Collider coll){
-		if(coll.transform.tag == "Zombie"){
+		// Destroy takes effect at the end of the frame, so a second zombie entering in the same
+		// step must not set the mine off again.
+		if(coll.transform.tag == "Zombie" && !exploded){
+			exploded = true;
 			Collider[] Zombies = Physics.OverlapSphere(explosionCenter.position, radius);
 			for(int i=0; i < Zombies.Length; i++) {
 				// Only living zombies are hit; the root must carry a ZombieAI or this throws.

@@ -41,6 +41,7 @@ public class WeaponManager : MonoBehaviour {
 				weaponData[i]=1;
 				weapons[i].SetActive(true);
 				currentWeapon=weapons[i];
+				currentWeaponId=i;
 			}else{
 				weapons[i].SetActive(false);
 			}
@@ -96,6 +97,7 @@ public class WeaponManager : MonoBehaviour {
 				weaponData[i]=1;
 				weapons[i].SetActive(active);
 				currentWeapon=weapons[i];
+				currentWeaponId=i;
 				weaponDisplayImage.texture=currentWeapon.GetComponent<Weapon>().weaponImage.texture;
 				weaponName.text=currentWeapon.GetComponent<Weapon>().weaponName;
 			}else{
