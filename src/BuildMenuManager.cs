@@ -72,7 +72,7 @@ public class BuildMenuManager : MonoBehaviour {
 			// Colliders stay off while carried so the downward ray in UpdateTempBoughtObj cannot
 			// land on the object itself.
 			tempBoughtObj.GetComponent<BuildObjectPrefab> ().SetColliders (false);
-			if(tempBoughtObj.GetComponent<NavMeshObstacle>())(tempBoughtObj.GetComponent<NavMeshObstacle> () as Behaviour).enabled=false;
+			if(tempBoughtObj.GetComponent<NavMeshObstacle>())tempBoughtObj.GetComponent<NavMeshObstacle> ().enabled=false;
 			placeButton.gameObject.SetActive (true);
 			placingObject = true;
 		}else{
@@ -86,7 +86,7 @@ public class BuildMenuManager : MonoBehaviour {
 	public void MoveObject(){
 	
 		if (tempBoughtObj) {
-			if(tempBoughtObj.GetComponent<NavMeshObstacle>())(tempBoughtObj.GetComponent<NavMeshObstacle> () as Behaviour).enabled=false;
+			if(tempBoughtObj.GetComponent<NavMeshObstacle>())tempBoughtObj.GetComponent<NavMeshObstacle> ().enabled=false;
 			tempBoughtObj.GetComponent<BuildObjectPrefab> ().SetColliders (false);
 			FindObjectOfType<MenuManager> ().ShowMenu (2);
 			placeButton.gameObject.SetActive (true);
@@ -115,7 +115,7 @@ public class BuildMenuManager : MonoBehaviour {
 		placingObject = false;
 		tempBoughtObj.transform.parent = null;
 		placeButton.gameObject.SetActive (false);
-		if(tempBoughtObj.GetComponent<NavMeshObstacle>())(tempBoughtObj.GetComponent<NavMeshObstacle> () as Behaviour).enabled=true;
+		if(tempBoughtObj.GetComponent<NavMeshObstacle>())tempBoughtObj.GetComponent<NavMeshObstacle> ().enabled=true;
 		(tempBoughtObj.GetComponent ("Halo")as Behaviour).enabled = false;
 		tempBoughtObj = null;
 		audio.PlayOneShot(sounds[0]);
@@ -145,7 +145,7 @@ RaycastHit tmpHit;
 	
 		if(tempBoughtObj){
 			(tempBoughtObj.GetComponent ("Halo")as Behaviour).enabled = false;
-			if(tempBoughtObj.GetComponent<NavMeshObstacle>())(tempBoughtObj.GetComponent<NavMeshObstacle> () as Behaviour).enabled=true;
+			if(tempBoughtObj.GetComponent<NavMeshObstacle>())tempBoughtObj.GetComponent<NavMeshObstacle> ().enabled=true;
 		}
 	}
 
@@ -220,14 +220,14 @@ RaycastHit tmpHit;
 
 					if(tempBoughtObj){
 							(tempBoughtObj.GetComponent ("Halo")as Behaviour).enabled = false;
-							if(tempBoughtObj.GetComponent<NavMeshObstacle>())(tempBoughtObj.GetComponent<NavMeshObstacle> () as Behaviour).enabled=true;
+							if(tempBoughtObj.GetComponent<NavMeshObstacle>())tempBoughtObj.GetComponent<NavMeshObstacle> ().enabled=true;
 					}
 
 					if(tempBoughtObj!=tempHit.transform.root.gameObject){
 						tempBoughtObj=tempHit.transform.root.gameObject;
 						FindObjectOfType<MenuManager> ().SwitchMenu (0);
 						FindObjectOfType<MenuManager> ().ShowMenu (2);
-						if(tempBoughtObj.GetComponent<NavMeshObstacle>())(tempBoughtObj.GetComponent<NavMeshObstacle> () as Behaviour).enabled=false;
+						if(tempBoughtObj.GetComponent<NavMeshObstacle>())tempBoughtObj.GetComponent<NavMeshObstacle> ().enabled=false;
 						(tempBoughtObj.GetComponent ("Halo") as Behaviour).enabled = true;
 					}else{
 						tempBoughtObj=null;
