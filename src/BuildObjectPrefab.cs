@@ -29,7 +29,6 @@ public class BuildObjectPrefab : MonoBehaviour {
 	public void SetHalo(bool state) {
 		Behaviour halo = (Behaviour)GetComponent("Halo"); // dynamically retrieve component
        	halo.enabled = state;
-       	halo = null;
 	}
 	
 	public void ApplyDamage(float damage) {
