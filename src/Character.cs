@@ -135,12 +135,12 @@ public 	GameObject[] limbs;
 
 							Vector3 direction = (targets [i].transform.position + targets [i].transform.right / 4) - transform.position;
 							Quaternion lookRotation = Quaternion.LookRotation (direction);
-							float dotIndex = Quaternion.Dot (transform.rotation, lookRotation);
+							float dot = Quaternion.Dot (transform.rotation, lookRotation);
 
-							if (dotIndex < 0) {
-						dotIndex = -dotIndex;
+							if (dot < 0) {
+						dot = -dot;
 			}
-								if (dotIndex > 0.85f && dotIndex > currentDot) {
+								if (dot > 0.85f && dot > currentDot) {
 
 									Vector3 weaponPos = FindObjectOfType<Weapon> ().transform.position;
 
@@ -152,7 +152,7 @@ public 	GameObject[] limbs;
 
 			if (Mathf.Abs(Vector3.Distance (transform.position, targets [i].transform.position)) <= autoAimRadius) {
 
-												currentDot = dotIndex;
+												currentDot = dot;
 
 												target = targets [i].gameObject;
 											}
@@ -170,13 +170,13 @@ public 	GameObject[] limbs;
 
 			Vector3 direction = (target.transform.position + target.transform.right / 4) - transform.position;
 			Quaternion lookRotation = Quaternion.LookRotation (direction);
-			float dotIndex = Quaternion.Dot (transform.rotation, lookRotation);
+			float dot = Quaternion.Dot (transform.rotation, lookRotation);
 
-			if (dotIndex < 0) {
-				dotIndex = -dotIndex;
+			if (dot < 0) {
+				dot = -dot;
 			}
 
-				if (dotIndex >= 0.85 && !FindObjectOfType<BuildMenuManager>().placingObject) {
+				if (dot >= 0.85 && !FindObjectOfType<BuildMenuManager>().placingObject) {
 				transform.localRotation = Quaternion.Lerp (transform.rotation, lookRotation, autoAimSpeed * Time.deltaTime);
 				transform.eulerAngles = new Vector3 (0, transform.eulerAngles.y, 0);
 			}
